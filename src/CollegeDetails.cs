@@ -1,6 +1,6 @@
 namespace PolygonMatcher
 {
-    public class CollegeDetails
+    public partial class CollegeDetails
     {
         public int id { get; set; }
         public string name { get; set; }

@@ -63,12 +63,10 @@ namespace PolygonMatcher
                 return 0;
         }
     }
-    class CollegeDetails
+    partial class CollegeDetails
     {
         public string createdOn { get; set; }
         public string description { get; set; }
-        public int id { get; set; }
-        public string name { get; set; }
         public string status { get; set; }
     }
 }
