@@ -64,7 +64,7 @@ namespace PolygonMatcher
                 if ((File.GetAttributes(dropList[0]) & FileAttributes.Directory) == FileAttributes.Directory)
                     droppedFilePath = dropList[0];
                 else
-                    droppedFilePath = Path.GetDirectoryName(dropList[0]);
+                    droppedFilePath = dropList[0];
                 (sender as TextBox).Text = droppedFilePath;
             }
             if ((sender as TextBox).Name == "source")
