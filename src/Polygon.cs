@@ -20,7 +20,7 @@ namespace PolygonMatcher
             points = points.OrderBy(p => p.x).ThenBy(p => p.y).ToList();
             // Must run after points and layer are set; GetHashCode returns this cached value and
             // stays 0 until Sort is called.
-            hashCode = points.Sum(p => p.GetHashCode())%1232537 + layer;
+            hashCode = (int)(points.Sum(p => (long)p.GetHashCode())%1232537) + layer;
         }
         public override int GetHashCode()
         {

@@ -63,6 +63,11 @@ namespace PolygonMatcher.Tests
             Assert.True(read.points.SequenceEqual(reference.points));
             Assert.NotEqual(read.hashCode, otherLayer.hashCode);
             Assert.False(read.points.SequenceEqual(otherPoint.points));
+
+            // 3000 points in the hundreds and thousands: their hashes sum past int.MaxValue.
+            var xy = Enumerable.Range(0, 3000).SelectMany(i => new[] { 800 + i % 200, 1200 + i / 200 }).ToArray();
+            var reversed = Enumerable.Range(0, 3000).Reverse().SelectMany(i => new[] { 800 + i % 200, 1200 + i / 200 }).ToArray();
+            Assert.Equal(Sorted(4, xy).hashCode, Sorted(4, reversed).hashCode);
         }
     }
 }
