@@ -590,7 +590,7 @@ namespace PolygonMatcher
             var assembly = Assembly.GetExecutingAssembly();
             var resourceName = assembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
             using (var stream = assembly.GetManifestResourceStream(resourceName))
-            using (var textReader = new StreamReader(path))
+            using (var textReader = new StreamReader(stream))
             {
                 string token;
                 Polygon p = new Polygon();
@@ -655,7 +655,7 @@ namespace PolygonMatcher
             var assembly = Assembly.GetExecutingAssembly();
             var resourceName = assembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
             using (var stream = assembly.GetManifestResourceStream(resourceName))
-            using (var file = new StreamReader(path))
+            using (var file = new StreamReader(stream))
             {
                 string line;
 

@@ -23,9 +23,7 @@ namespace PolygonMatcher
             get { return selectedMilestoneIndex; }
             set {
                 selectedMilestoneIndex = value;
-                // Raises the name SelectedDestinationIndex, not SelectedMilestoneIndex, so a
-                // binding on SelectedMilestoneIndex gets no change notice.
-                NotifyPropertyChanged("SelectedDestinationIndex");
+                NotifyPropertyChanged("SelectedMilestoneIndex");
             }
         }
         public string ImageSource { get { return imageSource; } }
