@@ -127,7 +127,7 @@ namespace PolygonMatcher
             if (sl != null)
             {
                 ResetResults();
-                (obj as BackgroundWorker).ReportProgress(0, new data2(0, 0, 0, 0, false));
+                (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(0, 0, 0, 0, false));
 
                 Argument arg = e.Argument as Argument;
 
@@ -141,16 +141,16 @@ namespace PolygonMatcher
                         if (!check)
                         {
                             sl[j].Stats = Status.INVALIDFILE;
-                            var d2 = new data2(j, 0, 0, 0, false);
-                            d2.invalidFile = true;
-                            (obj as BackgroundWorker).ReportProgress(0, d2);
+                            var progress = new AnalysisProgress(j, 0, 0, 0, false);
+                            progress.invalidFile = true;
+                            (obj as BackgroundWorker).ReportProgress(0, progress);
                         }
                         else
                         {
                             if (sl[j].SelectedMilestoneIndex > 0)
                             {
                                 List<Polygon> PolyList1 = null;
-                                (obj as BackgroundWorker).ReportProgress(0, new data2(j, 0, 0, 0, false));
+                                (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(j, 0, 0, 0, false));
                                 PolyList1 = ConstructPolygon2(sourceFilePath, j);
 
                                 Dictionary<double, List<int>> hPolyList1 = new Dictionary<double, List<int>>();
@@ -182,7 +182,7 @@ namespace PolygonMatcher
                                 }
 
 
-                                (obj as BackgroundWorker).ReportProgress(0, new data2(j, PolyList2.Count, matched, PolyList1.Count, true));
+                                (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(j, PolyList2.Count, matched, PolyList1.Count, true));
 
                             }
                         }
@@ -193,37 +193,37 @@ namespace PolygonMatcher
 
         public void updateGUI(object obj, ProgressChangedEventArgs e)
         {
-            data2 d2 = e.UserState as data2;
-            if (!d2.invalidFile)
+            AnalysisProgress progress = e.UserState as AnalysisProgress;
+            if (!progress.invalidFile)
             {
-                if (d2.full)
+                if (progress.full)
                 {
-                    sl[d2.fileIndex].totalPolygons = d2.resultPolygonsCount;
-                    sl[d2.fileIndex].polygonsMatched = d2.matchedPolygons;
-                    sl[d2.fileIndex].accuracy = (double)(d2.matchedPolygons) / (d2.totalPolygons) * 100;
-                    sl[d2.fileIndex].purity = (double)(d2.matchedPolygons) / (d2.resultPolygonsCount) * 100;
-                    sl[d2.fileIndex].destinationPolygons = d2.totalPolygons;
-                    sl[d2.fileIndex].Stats = Status.FULLMATCH;
+                    sl[progress.fileIndex].totalPolygons = progress.resultPolygonsCount;
+                    sl[progress.fileIndex].polygonsMatched = progress.matchedPolygons;
+                    sl[progress.fileIndex].accuracy = (double)(progress.matchedPolygons) / (progress.totalPolygons) * 100;
+                    sl[progress.fileIndex].purity = (double)(progress.matchedPolygons) / (progress.resultPolygonsCount) * 100;
+                    sl[progress.fileIndex].destinationPolygons = progress.totalPolygons;
+                    sl[progress.fileIndex].Stats = Status.FULLMATCH;
 
                     // saving last analysis result
                     LastAnalysisReport = new AnalysisReport
                     {
-                        ResultFile = sl[d2.fileIndex].sourceFiles,
-                        Milestone = sl[d2.fileIndex].Milestones[sl[d2.fileIndex].SelectedMilestoneIndex],
-                        Purity = sl[d2.fileIndex].Purity,
-                        Accuracy = sl[d2.fileIndex].Accuracy
+                        ResultFile = sl[progress.fileIndex].sourceFiles,
+                        Milestone = sl[progress.fileIndex].Milestones[sl[progress.fileIndex].SelectedMilestoneIndex],
+                        Purity = sl[progress.fileIndex].Purity,
+                        Accuracy = sl[progress.fileIndex].Accuracy
                     };
                 }
                 else
                 {
-                    if (sl[d2.fileIndex].SelectedMilestoneIndex > 0)
-                        sl[d2.fileIndex].Stats = Status.PROGRESS;
+                    if (sl[progress.fileIndex].SelectedMilestoneIndex > 0)
+                        sl[progress.fileIndex].Stats = Status.PROGRESS;
                 }
 
             }
             else
             {
-                sl[d2.fileIndex].Stats = Status.INVALIDFILE;
+                sl[progress.fileIndex].Stats = Status.INVALIDFILE;
             }
             list.ItemsSource = sl;
             list.Items.Refresh();

@@ -1,6 +1,6 @@
 namespace PolygonMatcher
 {
-    public class data2
+    public class AnalysisProgress
     {
         public bool full;
         public bool invalidFile;
@@ -13,12 +13,12 @@ namespace PolygonMatcher
         public int totalPolygons;
         public int matchedPolygons;
         public int resultPolygonsCount;
-        public data2() { }
+        public AnalysisProgress() { }
         /// <summary>
         /// Leaves the invalid-file fields at their defaults, false and null, so this constructor
         /// suits only files that parsed.
         /// </summary>
-        public data2(int fileIndex, int totalPolygons, int matchedPolygons, int resultPolygonsCount, bool full)
+        public AnalysisProgress(int fileIndex, int totalPolygons, int matchedPolygons, int resultPolygonsCount, bool full)
         {
             this.fileIndex = fileIndex;
             this.totalPolygons = totalPolygons;
