@@ -1,7 +1,7 @@
 using System.IO;
 namespace PolygonMatcher
 {
-    public static class extension
+    public static class StreamReaderExtensions
     {
         /// <summary>
         /// Skips leading whitespace, then reads up to the next space, tab, CR or LF; returns an
