@@ -382,12 +382,12 @@ namespace PolygonMatcher
             {
                 return new FileStream(path, FileMode.Open);
             }
-            var aseembly = Assembly.GetExecutingAssembly();
-            var resourceName = aseembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
+            var assembly = Assembly.GetExecutingAssembly();
+            var resourceName = assembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
 
             if (!isEncrypted)
             {
-                return aseembly.GetManifestResourceStream(resourceName);
+                return assembly.GetManifestResourceStream(resourceName);
             }
             else
             {
@@ -523,8 +523,8 @@ namespace PolygonMatcher
             var sb = new StringBuilder();
             var incorrectFormat = false;
             sb.Append("File : " + path + "\n");
-            var aseembly = Assembly.GetExecutingAssembly();
-            var resourceName = aseembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
+            var assembly = Assembly.GetExecutingAssembly();
+            var resourceName = assembly.GetManifestResourceNames().Single(str => str.EndsWith(path));
 
             using (Stream reader = GetStream(path, isEncrypted))
             using (var textReader = new StreamReader(reader))
