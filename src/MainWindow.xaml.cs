@@ -149,29 +149,27 @@ namespace PolygonMatcher
                         {
                             if (sl[j].SelectedMilestoneIndex > 0)
                             {
-                                List<Polygon> PolyList1 = null;
                                 (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(j, 0, 0, 0, false));
-                                PolyList1 = ConstructPolygon2(sourceFilePath, j);
+                                List<Polygon> resultPolygons = ConstructPolygon2(sourceFilePath, j);
 
-                                Dictionary<double, List<int>> hPolyList1 = new Dictionary<double, List<int>>();
-                                for (int i = 0; i < PolyList1.Count; i++)
+                                Dictionary<int, List<int>> resultIndexesByHash = new Dictionary<int, List<int>>();
+                                for (int i = 0; i < resultPolygons.Count; i++)
                                 {
-                                    if (!hPolyList1.ContainsKey(PolyList1[i].hashCode))
-                                        hPolyList1[PolyList1[i].hashCode] = new List<int>();
-                                    hPolyList1[PolyList1[i].hashCode].Add(i);
+                                    if (!resultIndexesByHash.ContainsKey(resultPolygons[i].hashCode))
+                                        resultIndexesByHash[resultPolygons[i].hashCode] = new List<int>();
+                                    resultIndexesByHash[resultPolygons[i].hashCode].Add(i);
                                 }
 
-                                List<Polygon> PolyList2 = null;
-                                PolyList2 = ConstructPolygon2(GetMilestoneResultFileName(sl[j].SelectedMilestoneIndex), j, true);
+                                List<Polygon> referencePolygons = ConstructPolygon2(GetMilestoneResultFileName(sl[j].SelectedMilestoneIndex), j, true);
 
                                 int matched = 0;
                                 Dictionary<int, bool> indexMatched = new Dictionary<int, bool>();
-                                foreach (Polygon p in PolyList2)
+                                foreach (Polygon p in referencePolygons)
                                 {
-                                    if (hPolyList1.ContainsKey(p.hashCode))
-                                        foreach (int index in hPolyList1[p.hashCode])
+                                    if (resultIndexesByHash.ContainsKey(p.hashCode))
+                                        foreach (int index in resultIndexesByHash[p.hashCode])
                                         {
-                                            if (!indexMatched.ContainsKey(index) && PolyList1[index].layer == p.layer && PolyList1[index].points.SequenceEqual(p.points))
+                                            if (!indexMatched.ContainsKey(index) && resultPolygons[index].layer == p.layer && resultPolygons[index].points.SequenceEqual(p.points))
                                             {
                                                 indexMatched[index] = true;
                                                 matched += 1;
@@ -182,7 +180,7 @@ namespace PolygonMatcher
                                 }
 
 
-                                (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(j, PolyList2.Count, matched, PolyList1.Count, true));
+                                (obj as BackgroundWorker).ReportProgress(0, new AnalysisProgress(j, referencePolygons.Count, matched, resultPolygons.Count, true));
 
                             }
                         }
