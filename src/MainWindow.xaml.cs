@@ -308,8 +308,8 @@ namespace PolygonMatcher
                     }
                 }
 
-                var accuracy = Convert.ToDouble(LastAnalysisReport.Purity.Substring(0, LastAnalysisReport.Purity.Length - 1));
-                var purity = Convert.ToDouble(LastAnalysisReport.Accuracy.Substring(0, LastAnalysisReport.Accuracy.Length - 1));
+                var purity = Convert.ToDouble(LastAnalysisReport.Purity.Substring(0, LastAnalysisReport.Purity.Length - 1));
+                var accuracy = Convert.ToDouble(LastAnalysisReport.Accuracy.Substring(0, LastAnalysisReport.Accuracy.Length - 1));
 
                 var status = (accuracy + purity) / 2;
                 var request = (HttpWebRequest)WebRequest.Create("http://leaderboard.example/addresult");
