@@ -60,12 +60,7 @@ namespace PolygonMatcher
             if (dataObject.ContainsFileDropList())
             {
                 var dropList = dataObject.GetFileDropList();
-                string droppedFilePath;
-                if ((File.GetAttributes(dropList[0]) & FileAttributes.Directory) == FileAttributes.Directory)
-                    droppedFilePath = dropList[0];
-                else
-                    droppedFilePath = dropList[0];
-                (sender as TextBox).Text = droppedFilePath;
+                (sender as TextBox).Text = dropList[0];
             }
             if ((sender as TextBox).Name == "source")
                 selectSourceUpdateUI();
