@@ -361,7 +361,7 @@ namespace PolygonMatcher
         }
 
 
-        public MainWindow.ParsingMode NextState(string token)
+        public ParsingMode NextState(string token)
         {
             if (token == "boundary") return ParsingMode.LAYER;
             else if (token == "layer") return ParsingMode.XY;
@@ -510,7 +510,7 @@ namespace PolygonMatcher
             string token;
             ParsingMode mode = ParsingMode.BOUNDARY;
             int count = 0;
-            int count2 = 0;
+            int polygonCount = 0;
             int totalLines = 0;
             int index = 0;
             var sb = new StringBuilder();
@@ -528,7 +528,7 @@ namespace PolygonMatcher
                     count = 0;
                     if (mode == ParsingMode.BOUNDARY && token == "boundary")
                     {
-                        count2++;
+                        polygonCount++;
                         mode = ParsingMode.LAYER;
                     }
                     else if (mode == ParsingMode.LAYER && token == "layer")
@@ -567,11 +567,11 @@ namespace PolygonMatcher
             return false;
         }
 
-        private void NotifyPropertyChanged(String Obj)
+        private void NotifyPropertyChanged(String propertyName)
         {
             if (PropertyChanged != null)
             {
-                PropertyChanged(this, new PropertyChangedEventArgs(Obj));
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
         public List<Polygon> ConstructPolygonFast(string path, int fileIndex)
@@ -666,12 +666,12 @@ namespace PolygonMatcher
                         p.layer = layer;
                         while (!line.Contains("endel"))
                         {
-                            var enum1 = words.GetEnumerator();
-                            while (enum1.MoveNext())
+                            var wordEnumerator = words.GetEnumerator();
+                            while (wordEnumerator.MoveNext())
                             {
-                                int x = int.Parse((string)enum1.Current);
-                                enum1.MoveNext();
-                                int y = int.Parse((string)enum1.Current);
+                                int x = int.Parse((string)wordEnumerator.Current);
+                                wordEnumerator.MoveNext();
+                                int y = int.Parse((string)wordEnumerator.Current);
                                 p.points.Add(new Point(x, y));
                             }
 
