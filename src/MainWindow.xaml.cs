@@ -333,7 +333,7 @@ namespace PolygonMatcher
                 var httpResponse = (HttpWebResponse)request.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
-                    var result = streamReader.ReadToEnd();
+                    streamReader.ReadToEnd();
                 }
             }
             catch (Exception ex)
