@@ -333,7 +333,7 @@ namespace PolygonMatcher
                 var httpResponse = (HttpWebResponse)request.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
-                    streamReader.ReadToEnd();
+                    var result = streamReader.ReadToEnd();
                 }
             }
             catch (Exception ex)
@@ -361,7 +361,7 @@ namespace PolygonMatcher
         }
 
 
-        public ParsingMode NextState(string token)
+        public MainWindow.ParsingMode NextState(string token)
         {
             if (token == "boundary") return ParsingMode.LAYER;
             else if (token == "layer") return ParsingMode.XY;
@@ -567,11 +567,11 @@ namespace PolygonMatcher
             return false;
         }
 
-        private void NotifyPropertyChanged(String propertyName)
+        private void NotifyPropertyChanged(String Obj)
         {
             if (PropertyChanged != null)
             {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+                PropertyChanged(this, new PropertyChangedEventArgs(Obj));
             }
         }
         public List<Polygon> ConstructPolygonFast(string path, int fileIndex)
@@ -666,12 +666,12 @@ namespace PolygonMatcher
                         p.layer = layer;
                         while (!line.Contains("endel"))
                         {
-                            var wordEnumerator = words.GetEnumerator();
-                            while (wordEnumerator.MoveNext())
+                            var enum1 = words.GetEnumerator();
+                            while (enum1.MoveNext())
                             {
-                                int x = int.Parse((string)wordEnumerator.Current);
-                                wordEnumerator.MoveNext();
-                                int y = int.Parse((string)wordEnumerator.Current);
+                                int x = int.Parse((string)enum1.Current);
+                                enum1.MoveNext();
+                                int y = int.Parse((string)enum1.Current);
                                 p.points.Add(new Point(x, y));
                             }
 

@@ -90,9 +90,9 @@ namespace PolygonMatcher
                 ,"Milestone-7"
             };
         }
-        private void NotifyPropertyChanged(string propertyName)
+        private void NotifyPropertyChanged(string Obj)
         {
-            if(PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            if(PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(Obj));
         }
     }
 }
